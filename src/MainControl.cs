@@ -57,7 +57,7 @@ public class MainControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (StaticManager.CarIsRun==false)
+		if (StaticManager.CarIsRun==false&&!ImageRestart.activeInHierarchy)
 		{
 			if (Input.GetKeyDown(KeyCode.Joystick1Button0)||Input.GetKeyDown(KeyCode.Return)||Input.GetKeyDown(KeyCode.UpArrow))
 			{	
