@@ -41,7 +41,7 @@ namespace UnityEngine
 	{
 		public string tag = "Untagged";
 		public Transform transform = new Transform();
-		public List<Component> components;
+		internal List<Component> components;
 		bool active = true;
 
 		public GameObject(string name, params Component[] added)
@@ -181,11 +181,11 @@ namespace UnityEngine
 
 	public static class PlayerLoop
 	{
-		public const float step = 0.02f;
+		internal const float step = 0.02f;
 		public static List<(string name, Action build)> scenes = new();
 		public static List<GameObject> objects = new();
 		public static HashSet<KeyCode> keys = new();
-		public static float time;
+		internal static float time;
 		public static bool quit;
 		internal static int? next;
 		internal static List<(GameObject gameObject, float at)> doomed = new();
