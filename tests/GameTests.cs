@@ -192,7 +192,7 @@ public class GameTests
 		ScoreUp(1);
 		var car = Car;
 		var barrier = Crash();
-		Assert.Equal(barrier.transform.position.z, Named("SpaceExplosion").transform.position.z, 1);
+		Assert.InRange(Named("SpaceExplosion").transform.position.z - barrier.transform.position.z, 0, 0.1f);
 		Assert.True(Named("ImageRestart").activeInHierarchy);
 		Assert.Equal(1, Played(3));
 		PlayerLoop.Run(3);
