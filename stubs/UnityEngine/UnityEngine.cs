@@ -220,8 +220,8 @@ namespace UnityEngine
 					if (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null || !Overlap(a.transform, b.transform)) continue;
 					now.Add((a, b));
 					if (touching.Contains((a, b))) continue;
-					Meet(a, b, a.isTrigger || b.isTrigger);
-					Meet(b, a, a.isTrigger || b.isTrigger);
+					Meet(a, b);
+					Meet(b, a);
 				}
 			touching = now;
 			foreach (var c in coroutines.ToList())
@@ -240,8 +240,9 @@ namespace UnityEngine
 			Math.Abs(a.position.y - b.position.y) * 2 < a.localScale.y + b.localScale.y &&
 			Math.Abs(a.position.z - b.position.z) * 2 < a.localScale.z + b.localScale.z;
 
-		static void Meet(Collider self, Collider other, bool trigger)
+		static void Meet(Collider self, Collider other)
 		{
+			bool trigger = self.isTrigger || other.isTrigger;
 			foreach (var s in self.gameObject.components.OfType<MonoBehaviour>())
 				Call(s, trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? (object)other : new Collision { gameObject = other.gameObject });
 		}
