@@ -11,7 +11,7 @@ public static class Player
 	public static void Main()
 	{
 		Build();
-		for (string line = ""; line != null && !PlayerLoop.quit; line = Console.ReadLine())
+		for (string line = ""; line != null; line = PlayerLoop.quit ? null : Console.ReadLine())
 		{
 			if (Enum.TryParse(line, out KeyCode key)) PlayerLoop.keys.Add(key);
 			PlayerLoop.Run(0.5f);
