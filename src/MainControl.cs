@@ -188,7 +188,7 @@ public class MainControl : MonoBehaviour {
 
 		for (int i =0; i<CandyTip.Length;i++)
 			CandyTip[i].SetActive(false);
-		_currentCandy = Random.Range(0, CandyTip.Length-1);
+		_currentCandy = Random.Range(0, CandyTip.Length);
 		CandyTip [_currentCandy].SetActive (true);
 	}
 

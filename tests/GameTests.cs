@@ -111,6 +111,8 @@ public class GameTests
 		Assert.Equal(1, Played(1));
 		Assert.InRange(TipNumber, 1, 5);
 		Assert.InRange(Tip, 0, 3);
+		var control = Named("MainControl").GetComponent<MainControl>();
+		Assert.Equal(4, Enumerable.Range(0, 100).Select(i => { control.start(); return Tip; }).Distinct().Count());
 		Assert.True(Car.transform.position.z > 0);
 		Assert.Null(Named("Candy"));
 		PlayerLoop.Run(0.5f);
