@@ -256,6 +256,7 @@ public class GameTests
 		Begin(1);
 		for (int i = 0; i < 500 && requests == before; i++) Thread.Sleep(20);
 		PlayerLoop.Run(0.1f);
+		Assert.True(requests > before);
 		Assert.Null(Named("Banner").GetComponent<RawImage>().texture);
 		Press(KeyCode.Return);
 		Assert.True(Car.transform.position.z > 0);
