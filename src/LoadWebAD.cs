@@ -17,7 +17,7 @@ public class LoadWebAD : MonoBehaviour {
 		yield return www;
 		
 		if(www.error==null) {
-			logoImage.texture = (Texture)www.texture;
+			logoImage.texture = www.texture;
 		}
 	}
 	
